@@ -80,12 +80,12 @@ public static class Host
 		return b;
 	}
 
-	private static Collider Box (GameObject g, float x, float y, float z, bool trigger)
+	private static GameObject Box (GameObject g, float x, float y, float z, bool trigger)
 	{
 		var c = g.AddComponent<MeshCollider> ();
 		c.size = new Vector3 (x, y, z);
 		c.isTrigger = trigger;
-		return c;
+		return g;
 	}
 
 	// What the Unity scene file would hold.
@@ -148,11 +148,11 @@ public static class Host
 		GameObject segment = Make ("segment", null, 0f, 0f, 30f);
 		Make ("spawner", segment.transform, 0f, 0f, 30f).AddComponent<judge_env_spawner> ();
 		GameObject approach = Make ("approach", segment.transform, 0f, 0f, 40f);
-		Box (Make ("trigger", approach.transform, 0f, 0f, 40f), 20f, 4f, 1f, true).gameObject.AddComponent<performancechunk2> ();
+		Box (Make ("trigger", approach.transform, 0f, 0f, 40f), 20f, 4f, 1f, true).AddComponent<performancechunk2> ();
 		Make ("pieces", segment.transform, 0f, 0f, 50f).SetActive (false);
 		GameObject house = Make ("house", segment.transform, 0f, 0f, 60f);
-		Box (Make ("door", house.transform, 0f, 0f, 60f), 20f, 4f, 1f, true).gameObject.AddComponent<destroy_env> ();
-		Box (Make ("catcher", null, 0f, 0f, -10f), 20f, 4f, 1f, false).gameObject.AddComponent<destroy_from_back> ();
-		Box (Make ("end", null, 6f, 0f, 500f), 1f, 4f, 1000f, false).gameObject.tag = "end";
+		Box (Make ("door", house.transform, 0f, 0f, 60f), 20f, 4f, 1f, true).AddComponent<destroy_env> ();
+		Box (Make ("catcher", null, 0f, 0f, -10f), 20f, 4f, 1f, false).AddComponent<destroy_from_back> ();
+		Box (Make ("end", null, 6f, 0f, 500f), 1f, 4f, 1000f, false).tag = "end";
 	}
 }

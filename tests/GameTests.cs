@@ -55,8 +55,8 @@ public class GameTests
 		this.Relaunch (30000);
 		string screen = Run ();
 		Assert.Equal (60, PlayerPrefs.GetInt ("power"));
-		foreach (string line in new[] { "level_text: LVL : 3\n", "goal: 600\n", "[power]\n", "[size]\n", "scale 1.5\n" })
-			Assert.Contains (line, screen);
+		foreach (string line in new[] { "level_text: LVL : 3", "goal: 600", "[power]", "[size]", "scale 1.5" })
+			Assert.Contains (line + "\n", screen);
 	}
 
 	[Theory]
