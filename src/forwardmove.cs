@@ -128,7 +128,9 @@ public class forwardmove : MonoBehaviour
 		base.gameObject.GetComponent<MeshRenderer> ().enabled = false;
 		base.gameObject.GetComponent<Rigidbody>().isKinematic = true;
 		base.gameObject.GetComponent<MeshCollider> ().enabled = false;
-		base.Invoke ("wait", 1.5f);
+		if (this.once) {
+			base.Invoke ("wait", 1.5f);
+		}
 	}
 
 	private void wait ()

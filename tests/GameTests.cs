@@ -153,7 +153,8 @@ public class GameTests
 	{
 		string screen = Run ("click play", "wait 20");
 		Assert.Contains ("[next]", screen);
-		Assert.Contains ("ad:", this.output.ToString ());
+		Assert.DoesNotContain ("[retry]", screen);
+		Assert.Single (this.output.ToString ().Split ("ad:").Skip (1));
 		Assert.Equal (400, PlayerPrefs.GetInt ("meter"));
 		Assert.Equal (2, PlayerPrefs.GetInt ("level"));
 		Assert.True (this.stone.transform.parent.GetComponent<FracturedObject> ().enabled);
