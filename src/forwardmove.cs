@@ -26,7 +26,7 @@ public class forwardmove : MonoBehaviour
 
 	private void OnEnable ()
 	{
-		this.moveSpeed = (float)PlayerPrefs.GetInt ("power");
+		this.moveSpeed = PlayerPrefs.GetInt ("power");
 		this.one = false;
 		this.m_Rigidbody = base.GetComponent<Rigidbody> ();
 		// The goal marker is placed "meter" units ahead along z; with meter = 200 it sits 200
@@ -34,7 +34,7 @@ public class forwardmove : MonoBehaviour
 		this.object_attain = UnityEngine.Object.Instantiate (Resources.Load ("meter_object"), base.gameObject.transform.position, Quaternion.identity) as GameObject;
 		this.object_attain.transform.position = base.gameObject.transform.position;
 		Vector3 position = this.object_attain.transform.position;
-		position.z += (float)PlayerPrefs.GetInt ("meter");
+		position.z += PlayerPrefs.GetInt ("meter");
 		this.object_attain.transform.position = position;
 		base.Invoke ("playanim", 0.1f);
 	}

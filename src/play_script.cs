@@ -111,14 +111,14 @@ public class play_script : MonoBehaviour
 		PlayerPrefs.SetInt ("score", this.total_dollars);
 		// The balance keeps one decimal: 12345 shows "$12.3K".
 		if (this.total_dollars >= 1000 && this.total_dollars < 1000000) {
-			this.score_text.text = "$" + ((double)this.total_dollars / 1000.0).ToString ("0.#") + "K";
-			this.score_text2.text = "$" + ((double)this.total_dollars / 1000.0).ToString ("0.#") + "K";
+			this.score_text.text = "$" + (this.total_dollars / 1000.0).ToString ("0.#") + "K";
+			this.score_text2.text = "$" + (this.total_dollars / 1000.0).ToString ("0.#") + "K";
 		} else if (this.total_dollars >= 1000000 && this.total_dollars < 1000000000) {
-			this.score_text.text = "$" + ((double)this.total_dollars / 1000000.0).ToString ("0.#") + "M";
-			this.score_text2.text = "$" + ((double)this.total_dollars / 1000000.0).ToString ("0.#") + "M";
+			this.score_text.text = "$" + (this.total_dollars / 1000000.0).ToString ("0.#") + "M";
+			this.score_text2.text = "$" + (this.total_dollars / 1000000.0).ToString ("0.#") + "M";
 		} else if (this.total_dollars >= 1000000000) {
-			this.score_text.text = "$" + ((double)this.total_dollars / 1000000000.0).ToString ("0.#") + "B";
-			this.score_text2.text = "$" + ((double)this.total_dollars / 1000000000.0).ToString ("0.#") + "B";
+			this.score_text.text = "$" + (this.total_dollars / 1000000000.0).ToString ("0.#") + "B";
+			this.score_text2.text = "$" + (this.total_dollars / 1000000000.0).ToString ("0.#") + "B";
 		} else {
 			this.score_text.text = "$" + this.total_dollars.ToString ();
 			this.score_text2.text = "$" + this.total_dollars.ToString ();
@@ -163,14 +163,14 @@ public class play_script : MonoBehaviour
 		num += 0.05f;
 		this.player.GetComponent<Rigidbody>().mass = num;
 		if (this.total_dollars >= 1000 && this.total_dollars < 1000000) {
-			this.score_text.text = "$" + ((double)this.total_dollars / 1000.0).ToString ("0.#") + "K";
-			this.score_text2.text = "$" + ((double)this.total_dollars / 1000.0).ToString ("0.#") + "K";
+			this.score_text.text = "$" + (this.total_dollars / 1000.0).ToString ("0.#") + "K";
+			this.score_text2.text = "$" + (this.total_dollars / 1000.0).ToString ("0.#") + "K";
 		} else if (this.total_dollars >= 1000000 && this.total_dollars < 1000000000) {
-			this.score_text.text = "$" + ((double)this.total_dollars / 1000000.0).ToString ("0.#") + "M";
-			this.score_text2.text = "$" + ((double)this.total_dollars / 1000000.0).ToString ("0.#") + "M";
+			this.score_text.text = "$" + (this.total_dollars / 1000000.0).ToString ("0.#") + "M";
+			this.score_text2.text = "$" + (this.total_dollars / 1000000.0).ToString ("0.#") + "M";
 		} else if (this.total_dollars >= 1000000000) {
-			this.score_text.text = "$" + ((double)this.total_dollars / 1000000000.0).ToString ("0.#") + "B";
-			this.score_text2.text = "$" + ((double)this.total_dollars / 1000000000.0).ToString ("0.#") + "B";
+			this.score_text.text = "$" + (this.total_dollars / 1000000000.0).ToString ("0.#") + "B";
+			this.score_text2.text = "$" + (this.total_dollars / 1000000000.0).ToString ("0.#") + "B";
 		} else {
 			this.score_text.text = "$" + this.total_dollars.ToString ();
 			this.score_text2.text = "$" + this.total_dollars.ToString ();
