@@ -91,19 +91,13 @@ public class forwardmove : MonoBehaviour
 				base.gameObject.transform.GetChild (i).GetComponent<FracturedChunk> ().enabled = true;
 			}
 			base.Invoke ("test", 0.1f);
-			int num = PlayerPrefs.GetInt ("meter");
 			// Each win moves the next goal 200 units further: 200, then 400, then 600.
-			num += 200;
-			PlayerPrefs.SetInt ("meter", num);
-			int num2 = PlayerPrefs.GetInt ("level");
-			num2++;
-			PlayerPrefs.SetInt ("level", num2);
+			PlayerPrefs.SetInt ("meter", PlayerPrefs.GetInt ("meter") + 200);
+			PlayerPrefs.SetInt ("level", PlayerPrefs.GetInt ("level") + 1);
 			base.Invoke ("wait2", 1.5f);
 			this.one = true;
 		}
-		float axis = Input.GetAxis ("Horizontal");
-		float d = 10f;
-		Vector3 vector = new Vector3 (movement_left_right.Horizontalvalue * 14f, 0f, d);
+		Vector3 vector = new Vector3 (movement_left_right.Horizontalvalue * 14f, 0f, 10f);
 		// Forward force is constant, and steering is 14 per unit of button input; both scale with
 		// power and deltaTime.
 		this.m_Rigidbody.AddForce (vector * this.moveSpeed * Time.deltaTime);

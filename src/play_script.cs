@@ -157,11 +157,9 @@ public class play_script : MonoBehaviour
 		this.size_start = PlayerPrefs.GetInt ("size_dollar");
 		this.total_dollars -= this.size_start;
 		PlayerPrefs.SetInt ("score", this.total_dollars);
-		float num = this.player.GetComponent<Rigidbody>().mass;
 		// Mass is changed only on the Rigidbody and is not stored in PlayerPrefs, unlike the scale
 		// below.
-		num += 0.05f;
-		this.player.GetComponent<Rigidbody>().mass = num;
+		this.player.GetComponent<Rigidbody> ().mass += 0.05f;
 		if (this.total_dollars >= 1000 && this.total_dollars < 1000000) {
 			this.score_text.text = "$" + (this.total_dollars / 1000.0).ToString ("0.#") + "K";
 			this.score_text2.text = "$" + (this.total_dollars / 1000.0).ToString ("0.#") + "K";

@@ -280,11 +280,6 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Input
-	{
-		public static float GetAxis (string axisName) => 0f;
-	}
-
 	public static class Time
 	{
 		public static float deltaTime;
