@@ -18,7 +18,7 @@ public class forwardmove : MonoBehaviour
 	private GameObject object_attain;
 	public Text meter_dis;
 	private bool once;
-	private bool one;
+	private bool goal_reached;
 	public Animator meteranim;
 	public Text score_earned;
 	public static bool vibrate;
@@ -27,7 +27,7 @@ public class forwardmove : MonoBehaviour
 	private void OnEnable ()
 	{
 		this.moveSpeed = PlayerPrefs.GetInt ("power");
-		this.one = false;
+		this.goal_reached = false;
 		this.m_Rigidbody = base.GetComponent<Rigidbody> ();
 		// The goal marker is placed "meter" units ahead along z; with meter = 200 it sits 200
 		// units in front of the stone.
@@ -74,7 +74,7 @@ public class forwardmove : MonoBehaviour
 	{
 		// Once the goal has fired, dis is no longer measured, so the zero set below keeps this
 		// block from running again.
-		if (!this.one) {
+		if (!this.goal_reached) {
 			this.dis = Vector3.Distance (base.transform.position, this.object_attain.transform.position);
 		}
 		this.meter_dis.text = this.dis.ToString ();
@@ -95,12 +95,12 @@ public class forwardmove : MonoBehaviour
 			PlayerPrefs.SetInt ("meter", PlayerPrefs.GetInt ("meter") + 200);
 			PlayerPrefs.SetInt ("level", PlayerPrefs.GetInt ("level") + 1);
 			base.Invoke ("wait2", 1.5f);
-			this.one = true;
+			this.goal_reached = true;
 		}
-		Vector3 vector = new Vector3 (movement_left_right.Horizontalvalue * 14f, 0f, 10f);
+		Vector3 force = new Vector3 (movement_left_right.Horizontalvalue * 14f, 0f, 10f);
 		// Forward force is constant, and steering is 14 per unit of button input; both scale with
 		// power and deltaTime.
-		this.m_Rigidbody.AddForce (vector * this.moveSpeed * Time.deltaTime);
+		this.m_Rigidbody.AddForce (force * this.moveSpeed * Time.deltaTime);
 	}
 
 	private void OnCollisionEnter (Collision col)

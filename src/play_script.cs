@@ -23,7 +23,7 @@ public class play_script : MonoBehaviour
 	public Text score_text2;
 	public Text level_text;
 	public Text level_text2;
-	private float a;
+	private float stone_scale;
 
 	private void OnEnable ()
 	{
@@ -38,9 +38,9 @@ public class play_script : MonoBehaviour
 			PlayerPrefs.SetInt ("level", 1);
 			PlayerPrefs.SetInt ("power", 45);
 			PlayerPrefs.SetInt ("power_start_dollar", 30000);
-			this.a = 1f;
+			this.stone_scale = 1f;
 			// stonebigrate is the stone's uniform scale; each size purchase adds 0.1 to it.
-			PlayerPrefs.SetFloat ("stonebigrate", this.a);
+			PlayerPrefs.SetFloat ("stonebigrate", this.stone_scale);
 			PlayerPrefs.SetInt ("onetime", 1);
 		}
 		this.level_text.text = "LVL : " + PlayerPrefs.GetInt ("level").ToString ();
@@ -48,8 +48,8 @@ public class play_script : MonoBehaviour
 		this.meter_dummy.text = PlayerPrefs.GetInt ("meter").ToString ();
 		this.power_start = PlayerPrefs.GetInt ("power");
 		this.power_start_dollar = PlayerPrefs.GetInt ("power_start_dollar");
-		this.a = PlayerPrefs.GetFloat ("stonebigrate");
-		this.player.transform.localScale = new Vector3 (this.a, this.a, this.a);
+		this.stone_scale = PlayerPrefs.GetFloat ("stonebigrate");
+		this.player.transform.localScale = new Vector3 (this.stone_scale, this.stone_scale, this.stone_scale);
 		this.total_dollars = PlayerPrefs.GetInt ("score");
 		this.size_start = PlayerPrefs.GetInt ("size_dollar");
 		// Prices are shown abbreviated with integer division, so they truncate: 45000 shows "$45K"
@@ -143,7 +143,7 @@ public class play_script : MonoBehaviour
 		}
 		this.power_start += 5;
 		PlayerPrefs.SetInt ("power", this.power_start);
-		this.joint ();
+		this.recheck_buttons ();
 	}
 
 	/// <summary>
@@ -190,10 +190,10 @@ public class play_script : MonoBehaviour
 		} else {
 			this.size_text_dollar.text = "$" + this.size_start.ToString ();
 		}
-		this.a += 0.1f;
-		PlayerPrefs.SetFloat ("stonebigrate", this.a);
-		this.player.transform.localScale = new Vector3 (this.a, this.a, this.a);
-		this.joint ();
+		this.stone_scale += 0.1f;
+		PlayerPrefs.SetFloat ("stonebigrate", this.stone_scale);
+		this.player.transform.localScale = new Vector3 (this.stone_scale, this.stone_scale, this.stone_scale);
+		this.recheck_buttons ();
 	}
 
 	private void later ()
@@ -204,7 +204,7 @@ public class play_script : MonoBehaviour
 	/// <summary>
 	/// Rechecks both buttons against the saved score after a purchase.
 	/// </summary>
-	private void joint ()
+	private void recheck_buttons ()
 	{
 		if (PlayerPrefs.GetInt ("score") >= this.size_start) {
 			this.sizebtn.interactable = true;
