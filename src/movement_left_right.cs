@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class movement_left_right : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IEventSystemHandler
+public class movement_left_right : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
 	/// <summary>
 	/// Set to -1 for left, 1 for right and 0 on release; forwardmove reads it every frame.
