@@ -181,7 +181,7 @@ public class play_script : MonoBehaviour
 		} else {
 			this.sizebtn.interactable = false;
 		}
-		if (this.size_start >= 1000 & this.size_start < 1000000) {
+		if (this.size_start >= 1000 && this.size_start < 1000000) {
 			this.size_text_dollar.text = "$" + (this.size_start / 1000).ToString ("D") + "K";
 		} else if (this.size_start >= 1000000 && this.size_start < 1000000000) {
 			this.size_text_dollar.text = "$" + (this.size_start / 1000000).ToString ("D") + "M";
