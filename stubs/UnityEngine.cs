@@ -88,7 +88,6 @@ namespace UnityEngine
 		internal bool started;
 
 		public Transform transform => this.gameObject.transform;
-		public string tag => this.gameObject.tag;
 		public new string name => this.gameObject.name;
 
 		public T GetComponent<T> () => this.gameObject.GetComponent<T> ();
